@@ -101,6 +101,10 @@ public static class Scene
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int frames = 1;
+        if (words.Length == 0)
+        {
+            return;
+        }
         if (words[0] == "Escape")
         {
             Input.keyDown = KeyCode.Escape;
