@@ -615,9 +615,10 @@ public class Manger : MonoBehaviour
         {
             obj = GameObject.FindGameObjectWithTag("player").GetComponent<RCC_CarControllerV3>();
         }
-        if (civilian.isdied || timebool)
+        if (civilian.isdied || (timebool && !failed.activeSelf))
         {
-            // Clearing the flag consumes the death so that path fires only once per death.
+            // Clearing the flag consumes the death so that path fires only once per death; timebool
+            // stays set, so a timeout fires it once, while the fail panel is not yet up.
             civilian.isdied = false;
 
             failed.SetActive(true);

@@ -157,12 +157,12 @@ public class JobTests
         Run("wait 1");
         Assert.Equal("2:58", Timer());
         Assert.False(Shown("failed"));
-        Run("wait 180");
+        Run("wait 180", "wait 1");
         Assert.Equal("0:0", Timer());
         Assert.True(Shown("failed"));
         Assert.False(Shown("MiniMap"));
         Assert.True(Time.timeScale < 0.2f);
-        Assert.Contains("ad: ShowHeyzappadmobunityApplovinStartapp", output.ToString());
+        Assert.Equal(2, output.ToString().Split("ad: ShowHeyzappadmobunityApplovinStartapp").Length);
     }
 
     [Fact]
