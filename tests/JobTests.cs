@@ -157,7 +157,7 @@ public class JobTests
         Run("wait 1");
         Assert.Equal("2:58", Timer());
         Assert.False(Shown("failed"));
-        Run("wait 180", "wait 1");
+        Run("wait 180");
         Assert.Equal("0:0", Timer());
         Assert.True(Shown("failed"));
         Assert.False(Shown("MiniMap"));
