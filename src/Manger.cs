@@ -262,9 +262,9 @@ public class Manger : MonoBehaviour
     public void BackLevelSelection()
     {
       
-        foreach (GameObject var in levelselectedpanel)
+        foreach (GameObject panel in levelselectedpanel)
         {
-            var.SetActive(false);
+            panel.SetActive(false);
         }
         levelslt.SetActive(true);
         if (gamepeople.isgameplay)
