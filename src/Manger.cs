@@ -29,7 +29,7 @@ public class Manger : MonoBehaviour
     public RCC_CarControllerV3 obj;
     [SerializeField]
     Text Timetext;
-    bool timebool = false;
+    bool timeUp = false;
     float TimeRemaining = 180;
     bool gameplay = false;
     [SerializeField]
@@ -577,14 +577,14 @@ public class Manger : MonoBehaviour
         }
         else
         {
-            // When the total runs out, the display is zeroed and timebool is set, which raises the
+            // When the total runs out, the display is zeroed and timeUp is set, which raises the
             // fail panel below.
-            if (m_totalmiliseconds <= 0 && !timebool)
+            if (m_totalmiliseconds <= 0 && !timeUp)
             {
                 m_miliseconds = 0f;
                 m_seconds = 0f;
                 m_mins = 0f;
-                timebool = true;
+                timeUp = true;
             }
         }
         if ((int)m_miliseconds > 9)
@@ -603,9 +603,9 @@ public class Manger : MonoBehaviour
             MiniMap.SetActive(false);
         }
 
-        if (TimeRemaining <= 0 && !timebool)
+        if (TimeRemaining <= 0 && !timeUp)
         {
-            timebool = true;
+            timeUp = true;
         }
 
 
@@ -615,9 +615,9 @@ public class Manger : MonoBehaviour
         {
             obj = GameObject.FindGameObjectWithTag("player").GetComponent<RCC_CarControllerV3>();
         }
-        if (civilian.isdied || (timebool && !failed.activeSelf))
+        if (civilian.isdied || (timeUp && !failed.activeSelf))
         {
-            // Clearing the flag consumes the death so that path fires only once per death; timebool
+            // Clearing the flag consumes the death so that path fires only once per death; timeUp
             // stays set, so a timeout fires it once, while the fail panel is not yet up.
             civilian.isdied = false;
 
