@@ -589,7 +589,7 @@ public class Manger : MonoBehaviour
         }
         if ((int)m_miliseconds > 9)
         {
-            Timetext.text = string.Format("{0}:{1}", m_mins, m_seconds); ;
+            Timetext.text = string.Format("{0}:{1}", m_mins, m_seconds);
         }
         else
         {
