@@ -134,7 +134,7 @@ public static class Scene
     }
 
     /// <summary>
-    /// The shown objects that the jobs switch, the timer, the fence's offset and the locked levels.
+    /// The shown objects that the game switches, the timer, the fence's offset and the locked levels.
     /// </summary>
     public static string Status()
     {

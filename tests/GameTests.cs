@@ -5,14 +5,15 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, through the example's scene and commands, then the rules they rest on.
-/// The statics are shared, so the tests of this one class run one at a time, each from a fresh start.
+/// One test for each feature of the game, through the example's scene and commands, then the
+/// rules they rest on. The statics are shared, so the tests of this one class run one at a time,
+/// each from a fresh start.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         Manger.carnum = 0;
